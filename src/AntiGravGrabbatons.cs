@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections;
 
+public delegate void AntiGravGrabbatonBootsEventHandler(int engagedState);
+
 //
 // Grabbatons that turn on and then start going up while particle fx are played behind the player
 //
@@ -180,7 +182,7 @@ public class AntiGravGrabbatons : MonoBehaviour
 			character.SetAndLockAnimation("AntiGravGrabbatonOn", true);
 			// Subscribed only after attaching; Disengage removes it, and GravityChanged disengages
 			// once gravity matches the current rotation.
-			game.OnGravityChange += new GravityChangedEventHandler(GravityChanged);
+			game.OnGravityChange += new Game.GravityChangedEventHandler(GravityChanged);
 			game.allowGravityChange = true;
 
 			character.isFlying = false;
@@ -222,7 +224,7 @@ public class AntiGravGrabbatons : MonoBehaviour
 	public void Disengage()
 	{
 		// Not subscribe to event
-		game.OnGravityChange -= new GravityChangedEventHandler(GravityChanged);
+		game.OnGravityChange -= new Game.GravityChangedEventHandler(GravityChanged);
 		StartCoroutine(ExecuteDisengage());
 	}
 

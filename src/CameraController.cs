@@ -75,7 +75,7 @@ public class CameraController : MonoBehaviour {
 		game = GameObject.Find("Game").GetComponent<Game>();
 		character = game.character;
 		blip = character.blipBody;
-		game.OnGravityChange += new GravityChangedEventHandler(GravityChanged); // add delegate to listener
+		game.OnGravityChange += new Game.GravityChangedEventHandler(GravityChanged); // add delegate to listener
 		distanceZ = zDistanceWide;
 		yMod = yModWide;
 		xMod = xModWide;

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections;
 
+public delegate void GrabbatonBootsEventHandler(int engagedState);
+
 //
 // Stand on surfaces :-)
 //

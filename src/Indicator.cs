@@ -46,7 +46,7 @@ public class Indicator : MonoBehaviour
 		this.TurnOff ();
 		game = GameObject.Find ("Game").GetComponent<Game> ();
 		character = game.character;
-		game.OnGravityChange += new GravityChangedEventHandler (GravityChanged);
+		game.OnGravityChange += new Game.GravityChangedEventHandler (GravityChanged);
 		meshForbidden.enabled = false;
 		blueCrystal.enabled = false;
 		redCrystal.enabled = false;

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections;
 
+public delegate void InventoryStateChangeHandler(bool isOpen);
+
 /// <summary>
 /// Opens and closes the gear wheel, places items in fixed slots and engages the gear the player
 /// picks. Character movement and gravity changes stay off while the wheel is open.

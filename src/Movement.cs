@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections;
 
+public delegate void RotationTestDoneEventHandler(bool willTeleport);
+
 public class Movement : MonoBehaviour {
 
 	private Game game;
@@ -44,7 +46,7 @@ public class Movement : MonoBehaviour {
     {
         game = GameObject.Find("Game").GetComponent<Game>();
         character = this.GetComponentInParent<Character>();
-        game.OnGravityChange += new GravityChangedEventHandler(this.GravityChanged);
+        game.OnGravityChange += new Game.GravityChangedEventHandler(this.GravityChanged);
         constforce = this.GetComponent<ConstantForce>();
         rigBod = this.GetComponent<Rigidbody>();
     }

@@ -56,7 +56,7 @@ namespace UnityEngine
 
 	public sealed class GameObject : Object {
 		internal readonly List<Component> components = new List<Component>();
-		internal bool isPrefab;
+		internal bool prefabFlag;
 		bool activeFlag = true;
 		Transform ownTransform;
 
@@ -75,6 +75,9 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return ownTransform; } }
+
+		/// <summary>A template, or a part of one: it never receives messages and Find skips it.</summary>
+		internal bool isPrefab { get { return ownTransform.Root().gameObject.prefabFlag; } }
 
 		internal void ReplaceTransform(Transform replacement) {
 			Transform old = ownTransform;

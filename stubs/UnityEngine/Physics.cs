@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine: plain physics. Rigidbodies integrate gravity, forces,
-// ConstantForce and drag unless kinematic; there is no collision response. Raycasts test
-// enabled colliders' world bounds; trigger and collision messages are sent when two colliders'
-// bounds start or stop overlapping and one of them has a Rigidbody, as in Unity.
+// ConstantForce and drag unless kinematic, and a moving body rests on solid colliders (pushed back
+// out along the shallowest axis) instead of sinking through them; there is no other response.
+// Raycasts test enabled colliders' world bounds (not those the ray starts in, as in Unity);
+// trigger and collision messages are sent when two colliders' bounds start or stop overlapping and
+// one of them has a Rigidbody, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -83,6 +85,7 @@ namespace UnityEngine
 		internal static void Simulate(float dt) {
 			foreach (Rigidbody body in Host.Components<Rigidbody>()) body.Integrate(dt);
 			List<Collider> colliders = Host.Components<Collider>().FindAll(c => c.enabled);
+			foreach (Collider c in colliders) Rest(c, colliders);
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>(PairComparer.instance);
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++) {
@@ -97,6 +100,29 @@ namespace UnityEngine
 				if (!now.Contains(pair) && pair.Item1 != null && pair.Item2 != null && pair.Item1.enabled && pair.Item2.enabled) Contact(pair, "Exit");
 			touching.Clear();
 			touching.UnionWith(now);
+		}
+
+		/// <summary>Pushes a moving body's solid collider out of the solid colliders that no moving body carries.</summary>
+		static void Rest(Collider c, List<Collider> colliders) {
+			Rigidbody body = c.attachedRigidbody;
+			if (c.isTrigger || body == null || body.isKinematic) return;
+			foreach (Collider other in colliders) {
+				Rigidbody otherBody = other.attachedRigidbody;
+				if (other.isTrigger || (otherBody != null && (otherBody == body || !otherBody.isKinematic))) continue;
+				Box a = c.Bounds(), b = other.Bounds();
+				float[] depth = { Math.Min(a.max.x - b.min.x, b.max.x - a.min.x), Math.Min(a.max.y - b.min.y, b.max.y - a.min.y), Math.Min(a.max.z - b.min.z, b.max.z - a.min.z) };
+				int axis = depth[0] < depth[1] ? (depth[0] < depth[2] ? 0 : 2) : (depth[1] < depth[2] ? 1 : 2);
+				if (depth[0] <= 1e-4f || depth[1] <= 1e-4f || depth[2] <= 1e-4f) continue;
+				float[] centreA = { a.min.x + a.max.x, a.min.y + a.max.y, a.min.z + a.max.z };
+				float[] centreB = { b.min.x + b.max.x, b.min.y + b.max.y, b.min.z + b.max.z };
+				float sign = centreA[axis] < centreB[axis] ? -1f : 1f;
+				float[] push = new float[3];
+				push[axis] = sign * depth[axis];
+				body.transform.position = Vector3.Add(body.transform.position, new Vector3(push[0], push[1], push[2]));
+				float[] v = { body.velocity.x, body.velocity.y, body.velocity.z };
+				if (v[axis] * sign < 0) v[axis] = 0;
+				body.velocity = new Vector3(v[0], v[1], v[2]);
+			}
 		}
 
 		static void Contact(Tuple<Collider, Collider> pair, string phase) {
@@ -124,12 +150,14 @@ namespace UnityEngine
 		public Vector3 max;
 
 		public bool Overlaps(Box other) {
-			return min.x <= other.max.x && max.x >= other.min.x && min.y <= other.max.y && max.y >= other.min.y
-				&& min.z <= other.max.z && max.z >= other.min.z;
+			const float touch = 1e-3f;
+			return min.x <= other.max.x + touch && max.x >= other.min.x - touch && min.y <= other.max.y + touch
+				&& max.y >= other.min.y - touch && min.z <= other.max.z + touch && max.z >= other.min.z - touch;
 		}
 
+		/// <summary>A ray that starts inside the box does not hit it, as in Unity.</summary>
 		public bool Intersect(Ray ray, out float distance) {
-			float near = 0f, far = float.PositiveInfinity;
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
 			distance = 0;
 			float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
 			float[] d = { ray.direction.x, ray.direction.y, ray.direction.z };
@@ -147,7 +175,7 @@ namespace UnityEngine
 				if (near > far) return false;
 			}
 			distance = near;
-			return true;
+			return near >= 0;
 		}
 	}
 

@@ -36,26 +36,15 @@ public abstract class EngineTest : IDisposable {
 
 	/// <summary>An inactive scene object, as the scene holds it before it loads.</summary>
 	protected static GameObject Make(string name, GameObject parent = null) {
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
-		else go.SetActive(false);
-		return go;
+		return LevelBuilder.Node(name, parent);
 	}
 
 	protected static T Child<T>(GameObject parent, string name) where T : Component {
-		return Make(name, parent).AddComponent<T>();
+		return LevelBuilder.Part<T>(parent, name);
 	}
 
-	/// <summary>The sound manager prefab: a music source, one clip per track and the mixer.</summary>
 	protected static GameObject SoundManagerPrefab(AudioMixer mixer) {
-		GameObject prefab = new GameObject("SoundManagerPrefab");
-		Host.MarkPrefab(prefab);
-		SoundManager sound = prefab.AddComponent<SoundManager>();
-		sound.musicSource = prefab.AddComponent<AudioSource>();
-		sound.audioMixer = mixer;
-		sound.tracks = new AudioClip[5];
-		for (int i = 0; i < sound.tracks.Length; i++) sound.tracks[i] = new AudioClip { name = "track" + i, length = 30f };
-		return prefab;
+		return LevelBuilder.SoundManagerPrefab(mixer);
 	}
 
 	protected static void Run(float seconds) {

@@ -8,13 +8,12 @@ public class AudioHandler : MonoBehaviour {
 	public AudioSource primaryAudio;
 	public AudioSource secondaryAudio;
 	public AudioSource thirdAudio;
-	int primaryClipIndex;
-	int secondaryClipIndex;
+	int primaryClipIndex = -1;
+	int secondaryClipIndex = -1;
        
     public void PlayPrimary(int clipIndex)
     {
-        // The clip is reassigned only when the index changes; both cached indices start at 0, so
-        // index 0 needs clips[0] already on the source.
+        // The clip is reassigned only when the index changes; both cached indices start at -1 (none).
         if (clipIndex != primaryClipIndex) {
             primaryClipIndex = clipIndex;
             primaryAudio.clip = clips[primaryClipIndex];

@@ -46,7 +46,6 @@ namespace UnityEngine
 
 	public struct Touch {
 		public Vector2 position;
-		public int fingerId;
 	}
 
 	public static class Input {
@@ -87,10 +86,7 @@ namespace UnityEngine
 		/// <summary>Stand-in: the fingers on the screen, one position each (none lifts them all).</summary>
 		public static void SetTouches(params Vector2[] positions) {
 			currentTouches = new Touch[positions.Length];
-			for (int i = 0; i < positions.Length; i++) {
-				currentTouches[i].position = positions[i];
-				currentTouches[i].fingerId = i;
-			}
+			for (int i = 0; i < positions.Length; i++) currentTouches[i].position = positions[i];
 		}
 
 		public static bool GetMouseButton(int button) {

@@ -291,11 +291,11 @@ public class EndMenu : MonoBehaviour {
 				Data.SetGreenCrystals(Memory.CurrentLevelIndex, game.greenCrystals);
 				Data.SetTotalScore(Memory.CurrentLevelIndex, totalScore);
 				
-				// Opens the next level in the same world, or after the world's last level may open
-				// the first level of the next world.
+				// Opens the next level in the same world, or after the world's last level the first
+				// level of the next world, when there is one.
 				if (Memory.CurrentLevelNumber < Data.levelInfo.amountOfLevels[Memory.CurrentWorldIndex]) {
 					Data.SetLevelOpen(Memory.CurrentLevelIndex + 1);
-				} else if (Data.levelInfo.amountOfWorlds <= (Memory.CurrentWorldIndex + 2)) {
+				} else if ((Memory.CurrentWorldIndex + 2) <= Data.levelInfo.amountOfWorlds) {
 					// Level indices assume 30 slots per world, so world w starts at w * 30.
 					Data.SetLevelOpen((Memory.CurrentWorldIndex + 1) * 30);
 				}

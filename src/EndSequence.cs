@@ -21,7 +21,7 @@ public class EndSequence : MonoBehaviour {
   private bool controlCamera;
   /// <summary>
   /// Set only at the end of PlayLizaOpening, so Engage does nothing before the hatch-opening
-  /// cutscene has fully played.
+  /// cutscene has fully played; Engage clears it, so a second collider's hit starts nothing more.
   /// </summary>
   private bool crystalCollected;
   private bool keepWalking = true;
@@ -50,6 +50,7 @@ public class EndSequence : MonoBehaviour {
 
   public void Engage(){
     if(crystalCollected){
+      crystalCollected = false;
       hatchCollider1.enabled = true;
       hatchCollider2.enabled = true;
       hatchCollider3.enabled = false;

@@ -114,6 +114,21 @@ public class LevelBuilder {
 		return crystal;
 	}
 
+	/// <summary>The ship (Liza) with its animation, audio sources, steam, thrusters, engine glow, flare and door light.</summary>
+	public static Liza Liza(GameObject scene) {
+		GameObject ship = Node("Liza", scene);
+		ship.AddComponent<Animation>();
+		Liza liza = ship.AddComponent<Liza>();
+		liza.primaryAudio = ship.AddComponent<AudioSource>();
+		liza.secondaryAudio = ship.AddComponent<AudioSource>();
+		liza.steamEffect = Fx(ship, "Steam");
+		liza.thrusterEffect = Fx(ship, "Thrusters");
+		liza.engineEffect = Part<MeshRenderer>(ship, "Engine");
+		liza.flare = Part<MeshRenderer>(ship, "Flare").gameObject;
+		liza.doorLight = Part<MeshRenderer>(ship, "DoorLight").gameObject;
+		return liza;
+	}
+
 	public static GameObject SoundManagerPrefab(AudioMixer mixer) {
 		GameObject prefab = Prefab("SoundManagerPrefab");
 		SoundManager sound = prefab.AddComponent<SoundManager>();
@@ -155,7 +170,7 @@ public class LevelBuilder {
 		audio.primaryAudio = prefab.AddComponent<AudioSource>();
 		audio.secondaryAudio = prefab.AddComponent<AudioSource>();
 		audio.thirdAudio = prefab.AddComponent<AudioSource>();
-		audio.clips = Assets<AudioClip>(20);
+		audio.clips = Assets<AudioClip>(21);
 
 		Transform rayOrigin = Node("RayOrigin", prefab).transform;
 		rayOrigin.localEulerAngles = new Vector3(90, 0, 0);
@@ -215,6 +230,7 @@ public class LevelBuilder {
 		HookShooter hookShooter = character.hookShooter = shooter.AddComponent<HookShooter>();
 		hookShooter.nozzle = Node("Nozzle", shooter).transform;
 		hookShooter.nozzleParticles = Fx(shooter, "NozzleParticles");
+		hookShooter.grappleLauncherPreFab = GrappleLauncherPrefab();
 
 		GameObject hints = Node("Hints", prefab);
 		hints.AddComponent<RectTransform>();
@@ -227,6 +243,23 @@ public class LevelBuilder {
 		return prefab;
 	}
 
+	/// <summary>The anchor FallingBridge glues with: its animation, three effects, the launcher and four grapplers.</summary>
+	static GameObject GrappleLauncherPrefab() {
+		GameObject prefab = Prefab("GrappleLauncher");
+		prefab.AddComponent<Animation>();
+		GrappleLauncher launcher = prefab.AddComponent<GrappleLauncher>();
+		launcher.particlesFireGrapplers = Fx(prefab, "FireGrapplers");
+		launcher.particlesLanding = Fx(prefab, "Landing");
+		launcher.particlesDestroy = Fx(prefab, "Destroy");
+		SkinnedMeshRenderer[] parts = Many<SkinnedMeshRenderer>(prefab, "Part", 5);
+		launcher.launcher = parts[0];
+		launcher.grappler1 = parts[1];
+		launcher.grappler2 = parts[2];
+		launcher.grappler3 = parts[3];
+		launcher.grappler4 = parts[4];
+		return prefab;
+	}
+
 	static GameObject CameraPrefab() {
 		GameObject prefab = Prefab("MainCamera");
 		prefab.tag = "MainCamera";
@@ -234,6 +267,11 @@ public class LevelBuilder {
 		prefab.AddComponent<Shake>();
 		CameraController controller = prefab.AddComponent<CameraController>();
 		controller.shutter = Node("Shutter", prefab).transform;
+		controller.treasureTargets = new Transform[4];
+		for (int dir = 0; dir < 4; dir++) {
+			controller.treasureTargets[dir] = Node("TreasureTarget" + dir, prefab).transform;
+			controller.treasureTargets[dir].localPosition = new Vector3(0, 0, 8);
+		}
 		return prefab;
 	}
 
@@ -285,7 +323,29 @@ public class LevelBuilder {
 		}
 		menu.outfitRoom = Part<Canvas>(prefab, "OutfitRoom");
 		menu.outfitRoom.enabled = false;
+		OutfitRoom(menu.outfitRoom.gameObject);
 		return prefab;
+	}
+
+	/// <summary>The outfit room's pads: the default suit (-1), then suits 0 to 2, each with three padlocks.</summary>
+	static void OutfitRoom(GameObject go) {
+		OutfitRoom room = go.AddComponent<OutfitRoom>();
+		room.outfitView = Part<Image>(go, "OutfitView");
+		room.btnSaveAndClose = Button(go, "SaveAndClose");
+		room.txtHeadLine = Part<Text>(go, "HeadLine");
+		room.txtDescription = Part<Text>(go, "Description");
+		room.pads = new OutfitRoomPad[4];
+		Sprite[] padLockState = Assets<Sprite>(2);
+		for (int i = 0; i < room.pads.Length; i++) {
+			OutfitRoomPad pad = room.pads[i] = Part<OutfitRoomPad>(go, "Pad" + i);
+			pad.outfitIndex = i - 1;
+			pad.outfitRoom = room;
+			pad.imgPad = pad.gameObject.AddComponent<Image>();
+			pad.padlocks = Many<Image>(pad.gameObject, "Padlock", 3);
+			pad.padLockState = padLockState;
+			pad.imgBlack = new Sprite();
+			pad.imgOutfit = new Sprite();
+		}
 	}
 
 	static InventoryMenu InventoryMenu(GameObject parent, int dir) {

@@ -133,7 +133,7 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) {
-			if (activeInHierarchy && !isPrefab) Host.SendMessage(this, methodName, null);
+			if (!Host.Deliver(this, methodName, null)) Debug.Log("SendMessage " + methodName + " has no receiver on " + name);
 		}
 
 		public bool CompareTag(string tag) {
@@ -190,7 +190,9 @@ namespace UnityEngine
 		}
 
 		public void SendMessageUpwards(string methodName) {
-			for (Transform t = transform; t != null; t = t.parentTransform) t.gameObject.SendMessage(methodName);
+			bool received = false;
+			for (Transform t = transform; t != null; t = t.parentTransform) received |= Host.Deliver(t.gameObject, methodName, null);
+			if (!received) Debug.Log("SendMessageUpwards " + methodName + " has no receiver above " + name);
 		}
 	}
 

@@ -135,13 +135,9 @@ namespace UnityEngine
 			object argument = other;
 			if (!trigger) argument = new Collision { other = other };
 			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
-			GameObject target = self.gameObject;
 			Rigidbody body = self.attachedRigidbody;
-			foreach (Component c in target.components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed) Host.Invoke(c, message, argument);
-			if (body != null && body.gameObject != target)
-				foreach (Component c in body.gameObject.components.ToArray())
-					if (c is MonoBehaviour && !c.destroyed) Host.Invoke(c, message, argument);
+			Host.Deliver(self.gameObject, message, argument);
+			if (body != null && body.gameObject != self.gameObject) Host.Deliver(body.gameObject, message, argument);
 		}
 	}
 

@@ -68,7 +68,7 @@ public class LevelTests : EngineTest {
 		walkEnd.isTrigger = true;
 		walkEnd.center = new Vector3(6, 1, 0);
 		StartSequence sequence = landing.AddComponent<StartSequence>();
-		sequence.liza = BuildLiza(level.scene);
+		sequence.liza = LevelBuilder.Liza(level.scene);
 		sequence.groundWind = LevelBuilder.Fx(landing, "Wind");
 		sequence.groundSplash = LevelBuilder.Fx(landing, "Splash");
 		sequence.camPos1 = Make("CamPos1", landing).transform;
@@ -108,27 +108,13 @@ public class LevelTests : EngineTest {
 		GameObject landed = Make("StartSequence", skipped.scene);
 		StartSequence skip = landed.AddComponent<StartSequence>();
 		skip.skip = true;
-		skip.liza = BuildLiza(skipped.scene);
+		skip.liza = LevelBuilder.Liza(skipped.scene);
 		skipped.Start();
 		Run(1f);
 		Assert.Equal("HatchDown", skip.liza.GetComponent<Animation>().lastPlayed);
 		Assert.Equal(-2f, skipped.game.camControl.shutter.localPosition.z);
 		Assert.True(skipped.game.gameMenu.inventoryMenus[0].canvas.enabled);
 		Assert.True(skipped.game.character.isVisible);
-	}
-
-	static Liza BuildLiza(GameObject scene) {
-		GameObject ship = Make("Liza", scene);
-		ship.AddComponent<Animation>();
-		Liza liza = ship.AddComponent<Liza>();
-		liza.primaryAudio = ship.AddComponent<AudioSource>();
-		liza.secondaryAudio = ship.AddComponent<AudioSource>();
-		liza.steamEffect = LevelBuilder.Fx(ship, "Steam");
-		liza.thrusterEffect = LevelBuilder.Fx(ship, "Thrusters");
-		liza.engineEffect = Child<MeshRenderer>(ship, "Engine");
-		liza.flare = Child<MeshRenderer>(ship, "Flare").gameObject;
-		liza.doorLight = Child<MeshRenderer>(ship, "DoorLight").gameObject;
-		return liza;
 	}
 
 	[Fact]

@@ -70,6 +70,7 @@ public class GrabbatonHook : MonoBehaviour
 	{
 		for(int i = 0, j = chainLinks.Length; i < j; i++)
 				chainLinks[i].enabled = false;
+		linksOut = 0;
 		
 		chain.transform.position = new Vector3(0f,0f,-300f);
 		grappler.GetComponent<MeshRenderer>().enabled = false;
@@ -102,7 +103,8 @@ public class GrabbatonHook : MonoBehaviour
 			// For as many that are off, that were out
 			while(linksOut > amountOfLinksToDisplay)
 			{
-				// Hides from the far end back, keeping linksOut equal to the count of shown links.
+				// Hides from the far end back, keeping linksOut equal to the count of shown links;
+				// Disengage hides them all and sets it back to 0.
 				linksOut--;
 				chainLinks[linksOut].enabled = false;
 			}

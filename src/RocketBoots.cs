@@ -34,8 +34,17 @@ public class RocketBoots: MonoBehaviour {
 		if (!character.isFalling && character.allowMovement && !isBurning && !isAttached) {
 			r = true;
 			FireRockets ();
+			inventory.SetActiveGear (gameObject);
 		}
 		return r;
+	}
+
+	/// <summary>
+	/// Answered by the gear wheel's pick; the open wheel holds movement off, so Engage checks that
+	/// once the wheel has closed.
+	/// </summary>
+	public void CheckEngage () {
+		if (!character.isFalling && !isBurning && !isAttached) inventoryItem.CheckEngageSuccess ();
 	}
 
 	void EnableParticleFX () {
@@ -67,6 +76,7 @@ public class RocketBoots: MonoBehaviour {
 		character.allowMovement = true;
 		character.ignoreRayCast = false;
 		character.Unfreeze ();
+		inventory.UnsetActiveGearSuccess ();
 	}
 
 	public void Shout () {
@@ -100,6 +110,8 @@ public class RocketBoots: MonoBehaviour {
 		// A red crystal is spent before the launch animation begins.
 		game.UseRedCrystal (1);
 		character.allowMovement = false;
+		// Keeps Movement.StopForce from cancelling MoveUp while the boots burn.
+		character.isFlying = true;
 		character.ignoreRayCast = true;
 
 		boots.enabled = true;
@@ -144,6 +156,7 @@ public class RocketBoots: MonoBehaviour {
 		// Refilled after every flight, so fuel gained from AddFuel lasts only one burn.
 		fuel = maxFuel;
 		isBurning = false;
+		character.isFlying = false;
 		character.lockAnimation = false;
 		if (canAttach) {
 			int opDir = GetOppositeGravityDir();
@@ -167,6 +180,7 @@ public class RocketBoots: MonoBehaviour {
 			character.ignoreRayCast = false;
 			character.Unfreeze ();
 			game.allowGravityChange = true;
+			inventory.UnsetActiveGearSuccess ();
 		}
 		yield return null;
 	}

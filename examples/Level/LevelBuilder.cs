@@ -225,11 +225,10 @@ public class LevelBuilder {
 		antiGrav.fire2 = Fx(prefab, "Fire2");
 		antiGrav.smoke = Fx(prefab, "Smoke");
 
-		GameObject shooter = Node("HookShooter", prefab);
-		shooter.AddComponent<BoxCollider>().isTrigger = true;
-		HookShooter hookShooter = character.hookShooter = shooter.AddComponent<HookShooter>();
-		hookShooter.nozzle = Node("Nozzle", shooter).transform;
-		hookShooter.nozzleParticles = Fx(shooter, "NozzleParticles");
+		Node("HookSensor", prefab).AddComponent<BoxCollider>().isTrigger = true;
+		HookShooter hookShooter = character.hookShooter = prefab.AddComponent<HookShooter>();
+		hookShooter.nozzle = Node("Nozzle", prefab).transform;
+		hookShooter.nozzleParticles = Fx(prefab, "NozzleParticles");
 		hookShooter.grappleLauncherPreFab = GrappleLauncherPrefab();
 
 		GameObject hints = Node("Hints", prefab);

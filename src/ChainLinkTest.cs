@@ -8,7 +8,7 @@ public class ChainLinkTest : MonoBehaviour
     public Renderer[] chainLinks;
 
 	float distance;
-	bool isEngaged;
+	public bool isEngaged;
 	/// <summary>
 	/// About one seventh of a unit per link.
 	/// </summary>
@@ -37,9 +37,9 @@ public class ChainLinkTest : MonoBehaviour
 
             distance = Vector3.Distance(pointA.position, pointB.position);
             
-            // i is reset each frame, so at most the first link is ever enabled here.
+            // Enables one link per link width the distance covers, up to 16.
             int i = 0;
-            if(i < 16 && distance > (linkWidth * (i+1)))
+            while(i < 16 && distance > (linkWidth * (i+1)))
             {
                 chainLinks[i].enabled = true;
                 i++;

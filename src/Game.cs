@@ -422,8 +422,7 @@ public class Game : MonoBehaviour {
     }
     
     /// <summary>
-    /// Subtracts the full amount, but always shows -1 and removes 4 points, which is less than the
-    /// 5 points a red crystal adds.
+    /// Subtracts the full amount and its 5 points a crystal, but always shows -1.
     /// </summary>
     public void UseRedCrystal(int amount)
     {
@@ -431,7 +430,7 @@ public class Game : MonoBehaviour {
         {
             this.redCrystals-=amount;
             this.pointPool.ShowPoint("red", -1);
-            this.RemovePoints(4);
+            this.RemovePoints(5*amount);
             this.gameMenu.UpdateCount();
         }
     }

@@ -129,6 +129,27 @@ public class LevelBuilder {
 		return liza;
 	}
 
+	/// <summary>A hold-to-use indicator on a parent: its trigger area, the activator a press is held on, its meshes, primer and crystal marks.</summary>
+	public static Indicator Indicator(GameObject parent, Vector3 areaSize, Vector3 activatorOffset) {
+		GameObject area = Node("Indicator", parent);
+		area.transform.localPosition = Vector3.zero;
+		BoxCollider box = area.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = areaSize;
+		Indicator indicator = area.AddComponent<Indicator>();
+		indicator.activator = Node("Activator", area);
+		indicator.activator.AddComponent<BoxCollider>();
+		indicator.activator.transform.localPosition = activatorOffset;
+		indicator.mesh = Part<MeshRenderer>(area, "Mesh");
+		indicator.meshForbidden = Part<MeshRenderer>(area, "Forbidden");
+		indicator.indicatorMesh = indicator.mesh.transform;
+		indicator.indicatorForbidden = indicator.meshForbidden.transform;
+		indicator.primer = Part<SpriteRenderer>(area, "Primer").gameObject;
+		indicator.redCrystal = Part<MeshRenderer>(area, "Red");
+		indicator.blueCrystal = Part<MeshRenderer>(area, "Blue");
+		return indicator;
+	}
+
 	public static GameObject SoundManagerPrefab(AudioMixer mixer) {
 		GameObject prefab = Prefab("SoundManagerPrefab");
 		SoundManager sound = prefab.AddComponent<SoundManager>();

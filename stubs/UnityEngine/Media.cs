@@ -47,9 +47,8 @@ namespace UnityEngine
 	}
 
 	public class AnimationClip : Object {
-		/// <summary>Stand-in: the object and time last sampled.</summary>
-		public GameObject sampledObject;
-		public float sampledTime;
+		internal GameObject sampledObject;
+		internal float sampledTime;
 
 		public void SampleAnimation(GameObject go, float time) {
 			sampledObject = go;

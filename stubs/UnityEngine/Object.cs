@@ -86,13 +86,13 @@ namespace UnityEngine
 			replacement.Take(old);
 		}
 
-		public bool activeSelf { get { return activeFlag; } }
+		internal bool activeSelf { get { return activeFlag; } }
 
 		internal void SetActiveFlag(bool value) {
 			activeFlag = value;
 		}
 
-		public bool activeInHierarchy {
+		internal bool activeInHierarchy {
 			get {
 				for (Transform t = ownTransform; t != null; t = t.parentTransform)
 					if (!t.gameObject.activeFlag) return false;

@@ -145,8 +145,8 @@ namespace UnityEngine
 
 	public static class Screen {
 		public static int sleepTimeout { get; set; }
-		public static int width { get { return 1920; } }
-		public static int height { get { return 1080; } }
+		internal static int width { get { return 1920; } }
+		internal static int height { get { return 1080; } }
 	}
 
 	public static class SleepTimeout {

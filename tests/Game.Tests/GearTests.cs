@@ -39,54 +39,15 @@ public class GearTests : EngineTest {
 
 	/// <summary>An indicator with its trigger area (on "Ignore Raycast") around (x, y) and its activator in front.</summary>
 	static Indicator Indicator(GameObject parent, float x, float y) {
-		GameObject area = Point(parent, "Indicator", x, y).gameObject;
-		area.layer = 2;
-		BoxCollider box = area.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.size = new Vector3(10, 20, 4);
-		Indicator indicator = area.AddComponent<Indicator>();
-		indicator.activator = Point(area, "Activator", x, y).gameObject;
-		indicator.activator.transform.position = new Vector3(x, y, -3);
-		indicator.activator.AddComponent<BoxCollider>().isTrigger = true;
-		indicator.mesh = LevelBuilder.Part<MeshRenderer>(area, "Mesh");
-		indicator.meshForbidden = LevelBuilder.Part<MeshRenderer>(area, "Forbidden");
-		indicator.indicatorMesh = indicator.mesh.transform;
-		indicator.indicatorForbidden = indicator.meshForbidden.transform;
-		indicator.primer = LevelBuilder.Part<SpriteRenderer>(area, "Primer").gameObject;
-		indicator.blueCrystal = LevelBuilder.Part<MeshRenderer>(area, "Blue");
-		indicator.redCrystal = LevelBuilder.Part<MeshRenderer>(area, "Red");
+		Indicator indicator = LevelBuilder.Indicator(parent, new Vector3(10, 20, 4), new Vector3(0, 0, -3));
+		indicator.transform.position = new Vector3(x, y, 0);
+		indicator.gameObject.layer = 2;
 		return indicator;
-	}
-
-	/// <summary>Holds the mouse on the screen point where the main camera sees the target.</summary>
-	static void Press(GameObject target, float seconds) {
-		Transform cam = Camera.main.transform;
-		Vector3 d = target.transform.position - cam.position, f = cam.forward, u = cam.up;
-		Vector3 r = new Vector3(u.y * f.z - u.z * f.y, u.z * f.x - u.x * f.z, u.x * f.y - u.y * f.x);
-		float z = Dot(d, f) * (float)Math.Tan(Math.PI / 6);
-		Input.mousePosition = new Vector3((Dot(d, r) / z * 9 / 16 + 1) * 960, (Dot(d, u) / z + 1) * 540, 0);
-		Input.SetMouseButton(0, true);
-		Run(seconds);
-		Input.SetMouseButton(0, false);
-		Host.Step(0.02f);
-	}
-
-	static float Dot(Vector3 a, Vector3 b) {
-		return a.x * b.x + a.y * b.y + a.z * b.z;
 	}
 
 	static void Tilt(float y) {
 		Input.acceleration = new Vector3(0, y, 0);
 		Run(1.5f);
-	}
-
-	static void Drag(float dx, float seconds) {
-		for (float t = 0, x = 600; t < seconds; t += 0.02f, x += dx) {
-			Input.SetTouches(new Vector2(x, 500));
-			Host.Step(0.02f);
-		}
-		Input.SetTouches();
-		Host.Step(0.02f);
 	}
 
 	[Fact]
@@ -288,9 +249,11 @@ public class GearTests : EngineTest {
 		Press(dragStone.grapplePoint, 0.02f);
 		Assert.False(shooter.hookAttached);
 		Drag(-3, 0.6f);
+		Lift();
 		Press(dragStone.grapplePoint, 0.02f);
 		Assert.True(character.isDragging);
 		Drag(3, 1.5f);
+		Lift();
 		Assert.True(stone.transform.position.x > -3f);
 		Assert.Equal(stone.transform.position.x, hook.transform.position.x, 2);
 		Press(dragStone.grapplePoint, 0.02f);

@@ -14,20 +14,6 @@ public class LevelTests : EngineTest {
 		Run(3f);
 	}
 
-	static void Drag(float dx, float seconds) {
-		Vector2 finger = new Vector2(600, 500);
-		for (float t = 0; t < seconds; t += 0.02f) {
-			finger = new Vector2(finger.x + dx, finger.y);
-			Input.SetTouches(finger);
-			Host.Step(0.02f);
-		}
-	}
-
-	static void Lift() {
-		Input.SetTouches();
-		Host.Step(0.02f);
-	}
-
 	[Fact]
 	public void LevelStartsOnceTheEightComponentsReportAndCheatModeAddsOneCrystalOfEachColour() {
 		LevelBuilder level = new LevelBuilder(1);

@@ -20,14 +20,6 @@ public class ScoreTests : EngineTest {
 		Host.Step(0.02f);
 	}
 
-	/// <summary>A press held at the screen's centre, where the camera looks over the character's head.</summary>
-	static void Press(float seconds) {
-		Input.mousePosition = new Vector3(960, 540, 0);
-		Input.SetMouseButton(0, true);
-		Run(seconds);
-		Input.SetMouseButton(0, false);
-	}
-
 	/// <summary>A part of a parent with a unit trigger box, at x on the floor.</summary>
 	static T Trigger<T>(GameObject parent, string name, float x) where T : Component {
 		T part = Child<T>(parent, name);
@@ -144,7 +136,7 @@ public class ScoreTests : EngineTest {
 			data.partsRenderer[i].materials = new[] { new Material() };
 		}
 		Game game = Begin(level);
-		Press(0.02f);
+		Press(crate, 0.02f);
 		Run(2f);
 		Assert.True(game.character.isFrozen);
 		Assert.Equal("OpenLid", crate.GetComponent<Animation>().lastPlayed);
@@ -177,25 +169,15 @@ public class ScoreTests : EngineTest {
 		green.glimmerMesh2 = Child<MeshRenderer>(green.glimmer, "Quad2");
 		green.particles = LevelBuilder.Fx(green.gameObject, "Burst");
 		green.particles2 = LevelBuilder.Fx(green.gameObject, "Stars");
-		Indicator indicator = Trigger<Indicator>(go, "Indicator", x);
-		GameObject area = indicator.gameObject;
-		indicator.activator = Child<BoxCollider>(area, "Activator").gameObject;
-		indicator.activator.transform.localPosition = new Vector3(0, 2, 0);
-		indicator.mesh = Child<MeshRenderer>(area, "Mesh");
-		indicator.meshForbidden = Child<MeshRenderer>(area, "Forbidden");
-		indicator.indicatorMesh = indicator.mesh.transform;
-		indicator.indicatorForbidden = indicator.meshForbidden.transform;
-		indicator.primer = Child<SpriteRenderer>(area, "Primer").gameObject;
-		indicator.redCrystal = Child<MeshRenderer>(area, "Red");
-		indicator.blueCrystal = Child<MeshRenderer>(area, "Blue");
+		LevelBuilder.Indicator(go, new Vector3(1, 1, 1), new Vector3(0, 2, 0));
 		return chest;
 	}
 
 	[Fact]
 	public void EachChestOpenedThroughItsIndicatorGivesItsGreenCrystalTheLastOpensThePortalWhichEndsTheLevel() {
 		LevelBuilder level = new LevelBuilder(1);
-		Chest(level, -6, 2, false);
-		Chest(level, 6, 2, false);
+		Chest first = Chest(level, -6, 2, false);
+		Chest second = Chest(level, 6, 2, false);
 		Portal portal = Trigger<Portal>(level.scene, "Portal", 20);
 		GameObject gate = portal.gameObject;
 		portal.mesh = gate.AddComponent<MeshRenderer>();
@@ -214,7 +196,7 @@ public class ScoreTests : EngineTest {
 		}
 		Game game = Begin(level);
 		MoveTo(game, -6);
-		Press(0.6f);
+		Press(first.GetComponentInChildren<Indicator>().activator, 0.6f);
 		Run(1f);
 		Assert.True(game.character.isFrozen);
 		Run(7f);
@@ -227,7 +209,7 @@ public class ScoreTests : EngineTest {
 		MoveTo(game, 20);
 		Assert.False(game.gameMenu.endMenu[0].GetComponent<Canvas>().enabled);
 		MoveTo(game, 6);
-		Press(0.6f);
+		Press(second.GetComponentInChildren<Indicator>().activator, 0.6f);
 		Run(11.5f);
 		Assert.Equal(2, game.greenCrystals);
 		Assert.True(held[1].crystalRenderer.enabled);
@@ -324,7 +306,7 @@ public class ScoreTests : EngineTest {
 	[Fact]
 	public void OnAWorldsLastLevelTheChestOpensTheShipsHatchAndTheFinishLineWalksTheCharacterInAndTheShipAscends() {
 		LevelBuilder level = new LevelBuilder(44);
-		Chest(level, -6, 1, true);
+		Chest chest = Chest(level, -6, 1, true);
 		GameObject root = Make("EndSequence", level.scene);
 		EndSequence finale = root.AddComponent<EndSequence>();
 		Liza liza = finale.liza = LevelBuilder.Liza(level.scene);
@@ -346,7 +328,7 @@ public class ScoreTests : EngineTest {
 		Run(0.5f);
 		Assert.False(character.halted);
 		MoveTo(game, -6);
-		Press(0.6f);
+		Press(chest.GetComponentInChildren<Indicator>().activator, 0.6f);
 		Run(7.5f);
 		Assert.Equal("HatchDown", liza.GetComponent<Animation>().lastPlayed);
 		Assert.True(liza.steamEffect.isPlaying);

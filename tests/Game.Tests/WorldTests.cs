@@ -44,37 +44,13 @@ public class WorldTests : EngineTest {
 
 	/// <summary>An indicator on its parent: a trigger area 3 units wide, the activator 2 up and 6 nearer the camera.</summary>
 	static Indicator Indicator(GameObject parent) {
-		GameObject go = Make("Indicator", parent);
-		go.transform.localPosition = Vector3.zero;
-		BoxCollider area = go.AddComponent<BoxCollider>();
-		area.isTrigger = true;
-		area.size = new Vector3(3, 4, 2);
-		Indicator indicator = go.AddComponent<Indicator>();
-		indicator.activator = Make("Activator", go);
-		indicator.activator.AddComponent<BoxCollider>();
-		indicator.activator.transform.localPosition = new Vector3(0, 2, -6);
-		indicator.mesh = Child<MeshRenderer>(go, "Mesh");
-		indicator.meshForbidden = Child<MeshRenderer>(go, "Forbidden");
-		indicator.indicatorMesh = indicator.mesh.transform;
-		indicator.indicatorForbidden = indicator.meshForbidden.transform;
-		indicator.redCrystal = Child<MeshRenderer>(go, "Red");
-		indicator.blueCrystal = Child<MeshRenderer>(go, "Blue");
-		indicator.primer = Child<SpriteRenderer>(go, "Primer").gameObject;
-		return indicator;
+		return LevelBuilder.Indicator(parent, new Vector3(3, 4, 2), new Vector3(0, 2, -6));
 	}
 
-	/// <summary>
-	/// Walks up to an indicator and holds a finger on its activator past the primer time: the screen
-	/// point through the camera's 60° view (tan 30° = 0.57735 over 540 pixels).
-	/// </summary>
+	/// <summary>Walks up to an indicator and holds a finger on its activator past the primer time.</summary>
 	void Touch(Indicator indicator) {
 		Put(indicator.transform.position.x - 1.2f);
-		Vector3 c = Camera.main.transform.position, p = indicator.activator.transform.position;
-		float k = 0.57735f * (p.z - c.z) / 540;
-		Input.mousePosition = new Vector3(960 + (p.x - c.x) / k, 540 + (p.y - c.y) / k, 0);
-		Input.SetMouseButton(0, true);
-		Run(0.6f);
-		Input.SetMouseButton(0, false);
+		Press(indicator.activator, 0.6f);
 	}
 
 	/// <summary>J29: a hint's trigger, a map tip across map mode, a HintDestroyer and the no-crystals hint with its kill timer.</summary>

@@ -77,11 +77,11 @@ public class AdManager : MonoBehaviour {
 	/// </summary>
 	private IEnumerator CheckConnectionToMasterServer() {
 		Ping pingMasterServer = new Ping("8.8.8.8");
-		float startTime = Time.time;
+		float startTime = Time.unscaledTime;
 			while (!pingMasterServer.isDone && Time.unscaledTime < startTime + 3.0f ) {
 					yield return new WaitForSeconds(0.3f);
 			}
-			if(pingMasterServer.isDone){
+			if(!pingMasterServer.isDone){
 				GotNoInternet();
 			}
 	}

@@ -304,11 +304,11 @@ public class CameraController : MonoBehaviour {
 	
 	/// <summary>
 	/// The target is recomputed each frame because the body keeps moving. The final assignments
-	/// snap the camera to the last target and to identity rotation. This target leaves out
-	/// blip.position.z, while LateUpdate adds it.
+	/// snap the camera to the last target and to identity rotation, the same target LateUpdate
+	/// follows.
 	/// </summary>
 	private IEnumerator ResetCamera(float timeToReset){
-		cameraTargetPos = new Vector3(blip.position.x + xMod, blip.position.y + yMod, distanceZ + extraZoom);
+		cameraTargetPos = new Vector3(blip.position.x + xMod, blip.position.y + yMod, blip.position.z + distanceZ + extraZoom);
 		Vector3 cameraFromPos = this.transform.position;
 		Quaternion cameraFromRot = this.transform.rotation;
 		Quaternion cameraTargetRot = Quaternion.Euler(new Vector3(0f, 0f, 0f));
@@ -316,7 +316,7 @@ public class CameraController : MonoBehaviour {
 		float distance = 0f;
 		while(distance <= 1f){
 			distance += Time.deltaTime * rate;
-			cameraTargetPos = new Vector3(blip.position.x + xMod, blip.position.y + yMod, distanceZ + extraZoom);
+			cameraTargetPos = new Vector3(blip.position.x + xMod, blip.position.y + yMod, blip.position.z + distanceZ + extraZoom);
 			this.transform.position = Vector3.Lerp(cameraFromPos, cameraTargetPos, distance);
 			this.transform.rotation = Quaternion.Lerp(cameraFromRot, cameraTargetRot, distance);
 			yield return null;

@@ -70,7 +70,7 @@ public static class Data
 			// The binder lets the stream resolve only Settings and LevelData; any other type name
 			// makes Deserialize throw.
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open(Application.persistentDataPath + "/levelData.dat", FileMode.Open);
+			using FileStream file = File.Open(Application.persistentDataPath + "/levelData.dat", FileMode.Open);
 			levelData = (LevelData)bf.Deserialize(file);
 			file.Close();
 		}
@@ -108,7 +108,7 @@ public static class Data
 		{
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open(Application.persistentDataPath + "/settings.dat", FileMode.Open);
+			using FileStream file = File.Open(Application.persistentDataPath + "/settings.dat", FileMode.Open);
 			settings = (Settings)bf.Deserialize(file);
 			file.Close();
 		}

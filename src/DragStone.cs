@@ -18,6 +18,10 @@ public class DragStone : MonoBehaviour {
 		this.PushRight (100f);
 	}
 
+	void MoveLeft () {
+		this.PushLeft (100f);
+	}
+
 	public void PushLeft (float pushForce) {
 		this.GetComponent<Rigidbody> ().AddRelativeForce (new Vector3 (pushForce * -1, 0, 0));
 	}

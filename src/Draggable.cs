@@ -31,6 +31,11 @@ public class Draggable : MonoBehaviour
 		SendMessage ("MoveRight");
 	}
 
+	public void DragLeft ()
+	{
+		SendMessage ("MoveLeft");
+	}
+
 	void Start ()
 	{
 		game = GameObject.Find ("Game").GetComponent<Game> ();

@@ -20,6 +20,8 @@ public class GrabbatonForce : MonoBehaviour
 	// Engage
 	public void Engage()
 	{
+		// Stops a shrink still running, so it cannot hide the force once engaged.
+		StopAllCoroutines();
 		StartCoroutine(EngageExecute());
 	}
 
@@ -57,6 +59,7 @@ public class GrabbatonForce : MonoBehaviour
 
 	public void Disengage()
 	{
+		StopAllCoroutines();
 		StartCoroutine(DisengageExecute());
 	}
 

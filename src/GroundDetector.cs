@@ -119,10 +119,11 @@ public class GroundDetector : MonoBehaviour {
 		else {
 		    //Raycast hit nothing
 		    rayCastMisses++;
-		    // Four misses in a row start the fall, so one-frame gaps do not; doTeleportation stays
-		    // false, so further misses can start another Falling.
+		    // Four misses in a row start the fall, so one-frame gaps do not; as with a far hit,
+		    // doTeleportation holds off further checks until Falling ends.
 		    if (rayCastMisses > 3)
 		    {
+		    	doTeleportation = true;
 		    	character.WillTeleport = true;
 		    	character.isFalling = true;
 		    	rayCastMisses = 0;

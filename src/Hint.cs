@@ -88,6 +88,9 @@ public class Hint : MonoBehaviour {
 	}
 
 	public void Kill () {
+		// A killed hint no longer follows gravity or map mode changes.
+		game.OnGravityChange -= OnGravityChange;
+		game.OnMapModeChange -= OnMapModeChange;
 		Destroy (gameObject);
 	}
 }

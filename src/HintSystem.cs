@@ -103,6 +103,7 @@ public class HintSystem : MonoBehaviour {
 	}
 	
 	IEnumerator HideBubble (bool killAfter) {
+		Hint closing = currentHint;
 		isAnimating = true;
 		isClosing = true;
 		float rate = 3.3333333F;
@@ -116,15 +117,19 @@ public class HintSystem : MonoBehaviour {
 			mainBubble.localScale = Vector3.Lerp (scaleFrom, scaleTo, distance);
 			yield return null;
 		}
-		mainCanvas.enabled = false;
-		// currentHint is cleared even without killing, so the same hint can be shown again.
-		if (currentHint != null) {
-			images[currentHint.index].enabled = false;
-			if (killAfter) {
-				currentHint.Kill ();
+		// A hint shown during the hide keeps the canvas, its image and its place; only the closed
+		// hint is killed. currentHint is cleared even without killing, so the same hint can be shown
+		// again.
+		if (currentHint == closing) {
+			mainCanvas.enabled = false;
+			if (currentHint != null) {
+				images[currentHint.index].enabled = false;
 			}
+			currentHint = null;
 		}
-		currentHint = null;
+		if (closing != null && killAfter) {
+			closing.Kill ();
+		}
 		isAnimating = false;
 		isClosing = false;
 	}

@@ -86,9 +86,9 @@ public class HookShooter : MonoBehaviour {
         if (sideJumpState < 1) {
             if (gamePausedAtGravityDir > -1) {
                 if (gamePausedAtGravityDir != game.currentGravityDirection) {
-                    gamePausedAtGravityDir = -1;
                     Disengage();
                 }
+                gamePausedAtGravityDir = -1;
             } else {
                 Disengage();
             }

@@ -168,9 +168,7 @@ public class IntroMaster : MonoBehaviour {
   /// </summary>
   private IEnumerator SmoothLerpPos(Transform trans, Vector3 endPos, float lerpTime){
     float currentLerpTime = 0f;
-    // The start is read in world space but written as a local position; the two only match when
-    // the parent has no offset.
-    Vector3 startPos = trans.position;
+    Vector3 startPos = trans.localPosition;
     while (currentLerpTime < lerpTime) {
 
       currentLerpTime += Time.deltaTime;

@@ -23,13 +23,12 @@ public class LizaMovementStart : MonoBehaviour {
     public void Glide () {
         start = target;
         target += 1;
-        // Needs at least 2 targets; with 1, target keeps wrapping to 0 and the recursion never
-        // ends.
+        // With 1 target the craft glides from it to itself.
         if (target < trackLen) {
             StartCoroutine(ExecuteGlide(trackTargets[start].transform.position, trackTargets[target].transform.position, trackTargets[start].transform.rotation, trackTargets[target].transform.rotation, trackTargets[target].timeToGetHere));
         } else {
             target = 0;
-            Glide();
+            StartCoroutine(ExecuteGlide(trackTargets[start].transform.position, trackTargets[target].transform.position, trackTargets[start].transform.rotation, trackTargets[target].transform.rotation, trackTargets[target].timeToGetHere));
         }
     }
 

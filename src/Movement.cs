@@ -158,7 +158,7 @@ public class Movement : MonoBehaviour {
 	        		}
 	        		else
 	        		{
-			    	SwitchDirection();
+			    	StartCoroutine(ExecuteDirectionChange(1, timeToTurn180));
 	        		}
 	        	}
 	            }
@@ -176,6 +176,18 @@ public class Movement : MonoBehaviour {
     		else
     		{
     			character.dragObject.DragRight();
+    		}
+    	}
+
+    	public void DragLeft()
+    	{
+    		if (character.dragObject.CanMove())
+    		{
+    			PushLeft(100);
+    		}
+    		else
+    		{
+    			character.dragObject.DragLeft();
     		}
     	}
 
@@ -197,7 +209,7 @@ public class Movement : MonoBehaviour {
 	        	}
 	        	else if (character.isDragging)
 	        	{
-	        		DragRight();
+	        		DragLeft();
 	        	}
 	        	else
 	        	{
@@ -508,7 +520,7 @@ public class Movement : MonoBehaviour {
 			}
 			else
 			{
-				correctBy = (hit.distance - wantedDistanceFromGround);
+				correctBy = (wantedDistanceFromGround - hit.distance);
 			}
 			SetDistanceFromGround (correctBy);
 		}

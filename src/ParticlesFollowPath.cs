@@ -17,7 +17,11 @@ public class ParticlesFollowPath : MonoBehaviour {
 
 	void Start () {
 		trackLen = trackTargets.Length;
-		Glide();
+		// A path needs two waypoints to glide between; with fewer, Glide would flip and recurse
+		// without end.
+		if (trackLen > 1) {
+			Glide();
+		}
 	}
 
 	public void Glide () {

@@ -23,6 +23,8 @@ public class PointPlate: MonoBehaviour {
 	}
 	
 	public void Go(Sprite useSprite) {
+		// A plate reused mid-animation drops its old rise and fade.
+		StopAllCoroutines();
 		ready = false;
 		spRenderer.sprite = useSprite;
 		

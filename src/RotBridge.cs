@@ -22,6 +22,7 @@ public class RotBridge : MonoBehaviour {
 		rBody = physicsObject.GetComponent<Rigidbody>();
 		// Starts kinematic so the bridge holds still until FixedUpdate sees a standing character.
 		rBody.isKinematic = true;
+		currentKinState = true;
 		
 		game.OnGravityChange += OnGravityChanged;
 		game.gravity.OnBeforeGravityChange += OnBeforeGravityChange;

@@ -17,6 +17,7 @@ public class SoundManager: MonoBehaviour {
 	/// </summary>
 	private int currentTrack = -1;
 	private bool settingsLoaded = false;
+	private IEnumerator theme;
 	
 	public int CurrentTrack {
 		get { return currentTrack; }
@@ -30,10 +31,15 @@ public class SoundManager: MonoBehaviour {
 	public void StopMusic() {
 		musicSource.Stop();
 		currentTrack = -1;
+		// A theme still on its first track would otherwise start the second one.
+		if (theme != null) {
+			StopCoroutine(theme);
+		}
 	}
 	
 	public void PlayTheme() {
-		StartCoroutine(PlayingTheme());
+		theme = PlayingTheme();
+		StartCoroutine(theme);
 	}
 	
 	/// <summary>

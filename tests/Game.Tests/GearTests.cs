@@ -147,6 +147,14 @@ public class GearTests : EngineTest {
 		Press(indicator.activator, 1.2f);
 		Run(2f);
 		Assert.True(hook.chainLinks[0].enabled);
+		game.gameMenu.ShowOptions();
+		Run(0.5f);
+		game.gameMenu.ExitOptions();
+		Run(0.5f);
+		Assert.True(hook.isEngaged);
+		game.SetGravityState();
+		Run(1f);
+		Assert.False(hook.isEngaged);
 	}
 
 	[Fact]
@@ -183,6 +191,8 @@ public class GearTests : EngineTest {
 		Assert.Equal(0, character.hookShooter.sideJumpState);
 		sideJump.Unblock();
 		Assert.True(indicator.mesh.enabled);
+		// A sensor reaching past the body meets the wall before the body does.
+		GameObject.Find("HookSensor").GetComponent<BoxCollider>().size = new Vector3(2.4f, 2.4f, 2.4f);
 		Press(indicator.activator, 1.2f);
 		Run(2.5f);
 		Assert.Equal(2, character.hookShooter.sideJumpState);
@@ -222,20 +232,28 @@ public class GearTests : EngineTest {
 		Assert.True(character.allowMovement);
 	}
 
+	/// <summary>A stone on the floor whose grip, nearer the camera, is hooked with a click.</summary>
+	static DragStone Stone(GameObject scene, float x) {
+		GameObject stone = Point(scene, "Stone", x, 0.5f).gameObject;
+		stone.AddComponent<BoxCollider>();
+		stone.AddComponent<Rigidbody>().drag = 8;
+		DragStone dragStone = stone.AddComponent<DragStone>();
+		dragStone.grapplePoint = Point(stone, "Grip", x, 0.5f).gameObject;
+		dragStone.grapplePoint.transform.position = new Vector3(x, 0.5f, -1);
+		dragStone.grapplePoint.AddComponent<BoxCollider>().isTrigger = true;
+		stone.AddComponent<Draggable>().grapplePoint = dragStone.grapplePoint.transform;
+		return dragStone;
+	}
+
 	[Fact]
 	public void ClickedHookTargetIsHookedAndReleasedAndAHookedStoneIsDraggedAlong() {
 		GameObject scene = Build();
 		GameObject target = Point(scene, "HookTarget", 5, 3).gameObject;
 		target.AddComponent<BoxCollider>().isTrigger = true;
 		target.AddComponent<HookTarget>();
-		GameObject stone = Point(scene, "Stone", -6, 0.5f).gameObject;
-		stone.AddComponent<BoxCollider>();
-		stone.AddComponent<Rigidbody>().drag = 8;
-		DragStone dragStone = stone.AddComponent<DragStone>();
-		dragStone.grapplePoint = Point(stone, "Grip", -6, 0.5f).gameObject;
-		dragStone.grapplePoint.transform.position = new Vector3(-6, 0.5f, -1);
-		dragStone.grapplePoint.AddComponent<BoxCollider>().isTrigger = true;
-		stone.AddComponent<Draggable>().grapplePoint = dragStone.grapplePoint.transform;
+		DragStone dragStone = Stone(scene, -6);
+		GameObject stone = dragStone.gameObject;
+		DragStone rightStone = Stone(scene, 14);
 		Begin();
 		HookShooter shooter = character.hookShooter;
 		GrabbatonHook hook = game.grabbatonHook.GetComponent<GrabbatonHook>();
@@ -260,6 +278,14 @@ public class GearTests : EngineTest {
 		Run(0.8f);
 		Assert.False(character.isDragging);
 		Assert.False(hook.isEngaged);
+		Drag(3, 0.3f);
+		Lift();
+		Run(0.5f);
+		Press(rightStone.grapplePoint, 0.02f);
+		Assert.True(character.isDragging);
+		Drag(-3, 1.5f);
+		Lift();
+		Assert.True(rightStone.transform.position.x < 12f);
 	}
 
 	[Fact]

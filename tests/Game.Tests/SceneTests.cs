@@ -217,6 +217,12 @@ public class SceneTests : EngineTest {
 		SoundManager sound = GameObject.Find("SoundManager").GetComponent<SoundManager>();
 		Assert.Equal("track1", sound.musicSource.clip.name);
 		Assert.Equal(5f, scenes[0].transform.position.z);
+		Transform prop = Make("Prop", scenes[0]).transform;
+		prop.localPosition = Vector3.zero;
+		master.MoveObjectSmooth(prop, new Vector3(0, 2, 0), 1f);
+		Host.Step(0.02f);
+		Assert.Equal(0f, prop.localPosition.z);
+		Assert.InRange(prop.localPosition.y, 0f, 0.01f);
 		Run(36f);
 		Assert.Equal(new[] { 15f, 5f, 0f }, new[] { scenes[0].transform.position.z, scenes[1].transform.position.z, scenes[2].transform.position.z });
 		Assert.Equal("track2", sound.musicSource.clip.name);
@@ -301,6 +307,11 @@ public class SceneTests : EngineTest {
 		mixer.GetFloat("volMusic", out volume);
 		Assert.Equal(-10f, volume);
 		Assert.Equal(3, sound.CurrentTrack);
+		sound.PlayTheme();
+		Run(1f);
+		sound.StopMusic();
+		Run(1f);
+		Assert.False(sound.musicSource.isPlaying);
 
 		GameObject fx = Make("Character");
 		AudioHandler handler = fx.AddComponent<AudioHandler>();

@@ -61,6 +61,7 @@ public class WorldTests : EngineTest {
 		Hint tip = Hint(6, 2);
 		tip.mapTip = true;
 		tip.index2 = 3;
+		Hint next = Hint(15, 4);
 		Hint other = Hint(20, 5);
 		Trigger("HintDestroyer", 22, 2).AddComponent<HintDestroyer>().hint = other;
 		Begin();
@@ -79,7 +80,12 @@ public class WorldTests : EngineTest {
 		Run(0.3f);
 		Assert.False(bubble.enabled || hints.images[3].enabled);
 
+		Put(15);
+		Run(0.5f);
+		Put(12);
 		Put(20);
+		Run(0.3f);
+		Assert.True(bubble.enabled && hints.images[5].enabled && next != null);
 		Put(21.5f);
 		Run(0.3f);
 		Assert.True(other == null);
@@ -90,6 +96,18 @@ public class WorldTests : EngineTest {
 		Run(2.8f);
 		Assert.Null(GameObject.Find("HintBubble(Clone)"));
 		Assert.False(bubble.enabled);
+
+		Hint late = Hint(40, 6);
+		late.mapTip = true;
+		Hint(46, 7);
+		Put(46);
+		Run(0.5f);
+		late.CloseAndKill();
+		game.gameMenu.ToggleMapMode();
+		Run(1.2f);
+		game.gameMenu.ToggleMapMode();
+		Run(1.5f);
+		Assert.True(late == null && bubble.enabled && hints.images[7].enabled);
 	}
 
 	/// <summary>A stone with its mesh, solid box, shake and indicator; its debris prefab.</summary>
@@ -201,6 +219,7 @@ public class WorldTests : EngineTest {
 	/// <summary>J38: the bridge's FixedUpdate and its collision sensor.</summary>
 	[Fact]
 	public void TheSwingingBridgeSwingsOnlyWhileTheCharacterStandsAndItsSensorSwitchesItsLayer() {
+		Begin();
 		GameObject root = Make("RotBridge", level.scene);
 		RotBridge bridge = root.AddComponent<RotBridge>();
 		bridge.physicsObject = Child<Rigidbody>(root, "Physics").transform;
@@ -211,8 +230,9 @@ public class WorldTests : EngineTest {
 		deck.AddComponent<BoxCollider>().size = new Vector3(4, 0.5f, 2);
 		deck.AddComponent<RotBridgeCollisionSensor>();
 		root.transform.position = new Vector3(10, 0.25f, 0);
-		Begin();
 		Rigidbody body = bridge.physicsObject.GetComponent<Rigidbody>();
+		Host.Step(0.02f);
+		Assert.False(body.isKinematic);
 		Put(10, 1.2f);
 		Assert.Equal(0, deck.layer);
 		Assert.False(body.isKinematic);
@@ -386,6 +406,9 @@ public class WorldTests : EngineTest {
 		trail.particles = LevelBuilder.Fx(level.scene, "TrailFx");
 		trail.trackTargets = new[] { glide.glidePoints[0], Make("TrailEnd", level.scene).transform };
 		trail.trackTargets[1].position = new Vector3(1, 0, 0);
+		ParticlesFollowPath lone = Child<ParticlesFollowPath>(level.scene, "LoneTrail");
+		lone.particles = LevelBuilder.Fx(level.scene, "LoneFx");
+		lone.trackTargets = new[] { trail.trackTargets[1] };
 		Parallax parallax = Child<Parallax>(level.scene, "Parallax");
 		Material far = new Material();
 		parallax.gameObject.AddComponent<MeshRenderer>().materials = new[] { far };
@@ -406,7 +429,14 @@ public class WorldTests : EngineTest {
 		level.Start();
 		Run(1f);
 		Assert.Null(insect.lastPlayed);
-		Run(4f);
+		float lastY = ship.transform.position.y, leap = 0;
+		for (int i = 0; i < 200; i++) {
+			Host.Step(0.02f);
+			leap = System.Math.Max(leap, System.Math.Abs(ship.transform.position.y - lastY));
+			lastY = ship.transform.position.y;
+		}
+		Assert.InRange(leap, 0.05f, 3f);
+		Assert.Equal(Vector3.zero, lone.particles.transform.position);
 		Assert.Equal("Idle", ship.GetComponent<Animation>().lastPlayed);
 		Assert.True(glow.GetComponent<MeshRenderer>().enabled && flare.GetComponent<MeshRenderer>().enabled);
 		Assert.InRange(glow.transform.localScale.x, 1f, 30f);

@@ -24,12 +24,10 @@ public class LizaMovementStart : MonoBehaviour {
         start = target;
         target += 1;
         // With 1 target the craft glides from it to itself.
-        if (target < trackLen) {
-            StartCoroutine(ExecuteGlide(trackTargets[start].transform.position, trackTargets[target].transform.position, trackTargets[start].transform.rotation, trackTargets[target].transform.rotation, trackTargets[target].timeToGetHere));
-        } else {
+        if (target >= trackLen) {
             target = 0;
-            StartCoroutine(ExecuteGlide(trackTargets[start].transform.position, trackTargets[target].transform.position, trackTargets[start].transform.rotation, trackTargets[target].transform.rotation, trackTargets[target].timeToGetHere));
         }
+        StartCoroutine(ExecuteGlide(trackTargets[start].transform.position, trackTargets[target].transform.position, trackTargets[start].transform.rotation, trackTargets[target].transform.rotation, trackTargets[target].timeToGetHere));
     }
 
     IEnumerator ExecuteGlide (Vector3 posStart, Vector3 posEnd, Quaternion rotStart, Quaternion rotEnd, float timeToGlide) {

@@ -512,16 +512,8 @@ public class Movement : MonoBehaviour {
 		ray.direction = rayOrigin.forward;
 		if (Physics.Raycast(ray, out hit, 1.5f))
 		{
-			//Raycast landed
-			float correctBy;
-			if (hit.distance < wantedDistanceFromGround)
-			{
-				correctBy = (wantedDistanceFromGround-hit.distance);
-			}
-			else
-			{
-				correctBy = (wantedDistanceFromGround - hit.distance);
-			}
+			//Raycast landed: positive moves away from the ground, negative toward it
+			float correctBy = (wantedDistanceFromGround-hit.distance);
 			SetDistanceFromGround (correctBy);
 		}
 	}

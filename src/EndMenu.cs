@@ -244,7 +244,7 @@ public class EndMenu : MonoBehaviour {
 		float timeToCountScore = 1f;
 		float distance = 0;
 		float startCount = 0f;
-		float endCount = (float) countTo;
+		float endCount = countTo;
 		int currentNum = 0;
 		
 		//Count the crystals

@@ -84,7 +84,7 @@ public class Game : MonoBehaviour {
     
 	private BackgroundSettings bgSettings;
     private string levelName;
-    public UnityEngine.GameObject soundmanagerPrefab;
+    public GameObject soundmanagerPrefab;
     private SoundManager soundManager;
     
     public SoundManager Sound
@@ -245,7 +245,7 @@ public class Game : MonoBehaviour {
   		Time.timeScale = 1.0f;
 
 		this.gameMenus = (GameObject)Instantiate(this.gameMenus, new Vector3(0.0f, 0.0f, 0.0f), transform.rotation);
-		this.gameMenu = (GameMenu)this.gameMenus.GetComponent<GameMenu>();
+		this.gameMenu = this.gameMenus.GetComponent<GameMenu>();
 		this.gameMenu.StartUp();
    }
 

@@ -21,7 +21,7 @@ public class SelectMenu : MonoBehaviour {
 	void Start () {
 		// Keeps the screen awake on the select screen and restores normal time in case a paused
 		// level left timeScale at 0.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Time.timeScale = 1;
 
 		if (!Data.levelDataLoaded) {

@@ -91,9 +91,8 @@ public class CameraController : MonoBehaviour {
 	/// A rate of 2 per second gives a 0.5 s ease. A second call during an ease runs alongside the
 	/// first, and both write extraZoom.
 	/// </summary>
-	private IEnumerator SetEZD(float eZD){
+	private IEnumerator SetEZD(float targetEZD){
 		float currentEZD = extraZoom;
-		float targetEZD = eZD;
 				float distance = 0f;
 				float timeToExecute = 2f;
 				while(distance <= 1f){

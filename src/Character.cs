@@ -81,9 +81,7 @@ public class Character : MonoBehaviour {
     public float DistanceTo (Vector3 pos)
     {
 
-        float distance;
-        distance = Vector3.Distance(FrontOfHead.position, pos);
-        return distance;
+        return Vector3.Distance(FrontOfHead.position, pos);
     }
 	
     public bool IsLookingAt(Transform pointToLookAt)

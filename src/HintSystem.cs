@@ -25,8 +25,7 @@ public class HintSystem : MonoBehaviour {
 	}
 	
 	public GameObject GetHint () {
-		GameObject r = Instantiate (hintPrefab, game.character.blip.position, game.character.blip.rotation) as GameObject;
-		return r;
+		return Instantiate (hintPrefab, game.character.blip.position, game.character.blip.rotation) as GameObject;
 	}
 	
 	public void ShowHint (Hint hint) {

@@ -32,11 +32,11 @@ public class CrystalPathwayTeleporter : MonoBehaviour {
 	/// indicator stays off until the pathway answers.
 	/// </summary>
 	public void IndicatorTouched() {
-		if (color == 0) {
+		if (color == Gems.YELLOW) {
 			if (game.yellowCrystals > 0) {
 				indicator.Disable();
 				game.UseYellowCrystal (1);
-				StartCoroutine (EatCrystal(0));
+				StartCoroutine (EatCrystal(Gems.YELLOW));
 			}
 			else {
 				game.character.NoCrystals ("yellow");
@@ -52,11 +52,11 @@ public class CrystalPathwayTeleporter : MonoBehaviour {
 				game.character.NoCrystals ("blue");
 			}
 		}
-		if (color == 2) {
+		if (color == Gems.RED) {
 			if (game.redCrystals > 0) {
 				indicator.Disable();
 				game.UseRedCrystal (1);
-				StartCoroutine (EatCrystal(2));
+				StartCoroutine (EatCrystal(Gems.RED));
 			}
 			else {
 				game.character.NoCrystals ("red");

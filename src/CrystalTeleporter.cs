@@ -78,7 +78,7 @@ public class CrystalTeleporter : MonoBehaviour {
 	}
 	
 	public void IndicatorTouched() {
-		if (color == 0) {
+		if (color == Gems.YELLOW) {
 			if (game.yellowCrystals > 0) {
 				indicator.Disable();
 				game.UseYellowCrystal (1);
@@ -98,7 +98,7 @@ public class CrystalTeleporter : MonoBehaviour {
 				game.character.NoCrystals ("blue");
 			}
 		}
-		if (color == 2) {
+		if (color == Gems.RED) {
 			if (game.redCrystals > 0) {
 				indicator.Disable();
 				game.UseRedCrystal (1);

@@ -191,7 +191,7 @@ public class Gravity : MonoBehaviour {
 		{
 			// Atan2 gives radians in -π..π; converting to degrees and adding 180 maps this to
 			// 0..360, which is the range CheckAngle expects.
-			this.xAngle = Mathf.Atan2(Input.acceleration.x, Input.acceleration.y) * 57.295776f + 180.0f;
+			this.xAngle = Mathf.Atan2(Input.acceleration.x, Input.acceleration.y) * Mathf.Rad2Deg + 180.0f;
 			this.CheckAngle();
 		}
 		else

@@ -259,7 +259,7 @@ namespace UnityEngine
 	public struct Mathf {
 		public const float PI = (float)Math.PI;
 		internal const float Deg2Rad = PI / 180f;
-		internal const float Rad2Deg = 180f / PI;
+		public const float Rad2Deg = 180f / PI;
 
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }

@@ -131,7 +131,7 @@ public class Game : MonoBehaviour {
 				this.GetComponent<TouchController>().StartUp();
 				if (Memory.displayAds)				
 					this.adManager.RequestInterstitial();
-				StartCoroutine(WaitSomeFrames());
+				StartCoroutine(FinishLoading());
 			}
 		}
 		else
@@ -165,7 +165,7 @@ public class Game : MonoBehaviour {
 				this.gravity.CheckAngle(true);
 				if (Memory.displayAds)				
 					this.adManager.RequestInterstitial();
-				StartCoroutine(WaitSomeFrames());
+				StartCoroutine(FinishLoading());
 			}
 		}
 
@@ -175,7 +175,7 @@ public class Game : MonoBehaviour {
 	/// Loads the volume settings, waits 0.4 s of scaled time, then raises OnGameLoaded and, outside
 	/// the start sequence, starts the level's music track.
 	/// </summary>
-	private IEnumerator WaitSomeFrames()
+	private IEnumerator FinishLoading()
 	{
 		this.soundManager.LoadVolumeSettings();
 		yield return new WaitForSeconds(0.4f);
@@ -195,9 +195,9 @@ public class Game : MonoBehaviour {
             this.soundManager = soundManagerObject.GetComponent<SoundManager>();
         else
         { 
-             GameObject prefab = (GameObject)Instantiate(this.soundmanagerPrefab, transform.position, transform.rotation);
-             prefab.name = "SoundManager";
-             this.soundManager = prefab.GetComponent<SoundManager>();
+             GameObject newSoundManager = (GameObject)Instantiate(this.soundmanagerPrefab, transform.position, transform.rotation);
+             newSoundManager.name = "SoundManager";
+             this.soundManager = newSoundManager.GetComponent<SoundManager>();
         }
 
 		// Gravity stays locked until ComponentLoaded finishes the start-up.

@@ -8,7 +8,7 @@ public class PointPool: MonoBehaviour {
 	
 	private Game game;
 	public PointPlate[] pointPlates;
-	private int amountOfSprites;	
+	private int amountOfPlates;	
 	public Sprite[] yellowSprites;
 	public Sprite[] blueSprites;
 	public Sprite[] redSprites;
@@ -16,7 +16,7 @@ public class PointPool: MonoBehaviour {
 	private int currentPoint;
 	
 	private void Start() {
-		amountOfSprites = pointPlates.Length;
+		amountOfPlates = pointPlates.Length;
 		game = GameObject.Find("Game").GetComponent<Game>();
 		game.ComponentLoaded();
 	}
@@ -48,7 +48,7 @@ public class PointPool: MonoBehaviour {
 	public void ShowPoint(string color, int amount) {
 		// Index wraps to 0 at the end, so the first popup shown uses plate 1, not plate 0.
 		currentPoint++;
-		if (currentPoint >= amountOfSprites) {
+		if (currentPoint >= amountOfPlates) {
 			currentPoint = 0;
 		}
 		pointPlates[currentPoint].Go(GetSprite(color, amount));		

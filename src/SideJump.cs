@@ -42,9 +42,9 @@ public class SideJump : MonoBehaviour {
 	IEnumerator PlayUnblockFX () {
 		float playedTime = 0f;
 		float playTime = 2f;
-		// Despite the name, the bob runs along z, moving 3 units down from the starting z.
-		float posYStart = unblockFX.transform.position.z;
-		float posYEnd = posYStart - 3;
+		// The bob runs along z, moving 3 units down from the starting z.
+		float posZStart = unblockFX.transform.position.z;
+		float posZEnd = posZStart - 3;
 
 		float distance = 0;
 		bool dirUp = true;
@@ -54,11 +54,11 @@ public class SideJump : MonoBehaviour {
 		while (distance <= 1 && playFX) {
 			playedTime += 1 * Time.deltaTime;
 			distance += 1 * Time.deltaTime;
-			float posY;
+			float posZ;
 			if (dirUp) {
-				posY = Mathf.Lerp (posYStart, posYEnd, distance);
+				posZ = Mathf.Lerp (posZStart, posZEnd, distance);
 			} else {
-				posY = Mathf.Lerp (posYEnd, posYStart, distance);
+				posZ = Mathf.Lerp (posZEnd, posZStart, distance);
 			}
 			// Once a pass completes, distance resets and the direction flips, bouncing the effect
 			// until playTime ends.
@@ -71,7 +71,7 @@ public class SideJump : MonoBehaviour {
 				}
 			}
 			unblockFX.transform.RotateAround(transform.position, new Vector3(0,0,1), 1500 * Time.deltaTime);
-			unblockFX.transform.position = new Vector3(unblockFX.transform.position.x, unblockFX.transform.position.y, posY);
+			unblockFX.transform.position = new Vector3(unblockFX.transform.position.x, unblockFX.transform.position.y, posZ);
 			if (playedTime > playTime) {
 				playFX = false;
 			}

@@ -123,12 +123,12 @@ public class SoundManager: MonoBehaviour {
 			currentMusicVol = Data.GetMusicVolume();
 			currentSoundVol = Data.GetSoundVolume();
 			settingsLoaded = true;
-			StartCoroutine(TestAudioMixer());
+			StartCoroutine(ReapplyVolumes());
 		}
 	}
 	
 	//Volume settings do not always take effect the first time, so they are applied again after short delays
-	private IEnumerator TestAudioMixer() {
+	private IEnumerator ReapplyVolumes() {
 		yield return new WaitForSeconds(0.3f);
 		audioMixer.SetFloat("volMusic", currentMusicVol);		
 		audioMixer.SetFloat("volSound", currentSoundVol);		

@@ -9,7 +9,7 @@ public class TouchController: MonoBehaviour {
 	private Character character;
 	private TKPanRecognizer panRecognizer;
 	private Transform cam;
-	private Movement blip;
+	private Movement blipMovement;
 
 	public float panSpeed = 4f;
 	private float panX;
@@ -27,7 +27,7 @@ public class TouchController: MonoBehaviour {
 		TouchKit.removeAllGestureRecognizers();
 		game = GetComponent<Game>();
 		cam = game.cam.transform;
-		blip = game.blip.GetComponent<Movement>();
+		blipMovement = game.blip.GetComponent<Movement>();
 		character = game.character;
 		
 		// create the recognizer
@@ -98,20 +98,20 @@ public class TouchController: MonoBehaviour {
 					// Under gravity 1 and 2 the screen direction is mirrored, so a positive drag
 					// maps to GoLeft.
 					if (Memory.gravityDirection == 1 || Memory.gravityDirection == 2) {
-						blip.GoLeft();
+						blipMovement.GoLeft();
 					} else {
-						blip.GoRight();
+						blipMovement.GoRight();
 					}
 				}
 				if (panDoMove < 0) {
 					if (Memory.gravityDirection == 1 || Memory.gravityDirection == 2) {
-						blip.GoRight();
+						blipMovement.GoRight();
 					} else {
-						blip.GoLeft();
+						blipMovement.GoLeft();
 					}
 				}
 			} else if (game.allowTouchInput) {
-				blip.StopForce();
+				blipMovement.StopForce();
 			}
 		}
 		

@@ -240,7 +240,7 @@ public class EndMenu : MonoBehaviour {
 	}
 	
 	//Counting score
-	private IEnumerator CountScore(Text text1, int countTo, int multiplier) {
+	private IEnumerator CountScore(Text crystalCounter, int countTo, int multiplier) {
 		float timeToCountScore = 1f;
 		float distance = 0;
 		float startCount = 0f;
@@ -252,7 +252,7 @@ public class EndMenu : MonoBehaviour {
 			distance += Time.deltaTime * timeToCountScore;
 			// Convert.ToInt16 rounds and throws for counts above 32767.
 			currentNum = System.Convert.ToInt16( Mathf.Lerp(startCount, endCount, distance) );
-			text1.text = (endCount - currentNum).ToString();
+			crystalCounter.text = (endCount - currentNum).ToString();
 			scoreCounter.text = currentNum.ToString();
 			yield return null;
 		}

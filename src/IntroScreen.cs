@@ -55,12 +55,12 @@ public class IntroScreen : MonoBehaviour
 	{
 		// Rate per second; with time 2 each frame adds deltaTime × 0.5, so the fade ends after
 		// about 2 s.
-		float timeToCountScore = 1f / time;
+		float timeToFade = 1f / time;
 		float distance = 0;
 		float currentValue = fromValue;
 		while (distance <= 1f)
 		{
-			distance += Time.deltaTime * timeToCountScore;
+			distance += Time.deltaTime * timeToFade;
 			currentValue = Mathf.Lerp(fromValue, toValue, distance);
 			group.alpha = currentValue;
 			yield return null;

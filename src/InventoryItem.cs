@@ -59,11 +59,11 @@ public class InventoryItem : MonoBehaviour {
 	/// so alpha ends exactly at toValue.
 	/// </summary>
 	private IEnumerator ExecuteFade(CanvasGroup groupToFade, float fromValue, float toValue){
-		float timeToCountScore = 1f;
+		float timeToFade = 1f;
 		float distance = 0f;
 		float currentValue = fromValue;
 		while(distance <= 1f){
-			distance += Time.deltaTime * timeToCountScore;
+			distance += Time.deltaTime * timeToFade;
 			currentValue = Mathf.Lerp(fromValue, toValue, distance);
 			groupToFade.alpha = currentValue;
 			yield return null;

@@ -262,14 +262,14 @@ public class LostCrate : MonoBehaviour {
         yield return new WaitForSeconds (3f);
 
         // ROTATE SPEED 1
-        RotateSelf rotSelf = schematicPad.GetComponent<RotateSelf>();
-        rotSelf.speedOfRotation = 1000f;
-        rotSelf.isStarted = true;
+        RotateSelf padRotateSelf = schematicPad.GetComponent<RotateSelf>();
+        padRotateSelf.speedOfRotation = 1000f;
+        padRotateSelf.isStarted = true;
 
         yield return new WaitForSeconds (0.5f);
 
         // ROTATE SPEED 2
-        rotSelf.speedOfRotation = 2500f;
+        padRotateSelf.speedOfRotation = 2500f;
 
         // SCALE DOWN
         timeToExecute = 2f;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J28, J30–J36, J42: hold to use, the boots, hook jumps, side jumps, swings, dragging, gluing a
+/// Hold to use, the boots, hook jumps, side jumps, swings, dragging, gluing a
 /// bridge and the gear wheel, played in the level LevelBuilder builds, with a ceiling above.
 /// </summary>
 public class GearTests : EngineTest {

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// J14–J20: a level as the example builds it: its start, the landing intro, walking by dragging,
+/// A level as the example builds it: its start, the landing intro, walking by dragging,
 /// gravity by tilting, the camera, map mode, pause and options.
 /// </summary>
 public class LevelTests : EngineTest {

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J1–J8: the intro splash, consent, the start menu and its panels, dev mode and the save files.
+/// The intro splash, consent, the start menu and its panels, dev mode and the save files.
 /// </summary>
 public class MenuTests : EngineTest {
 	readonly AudioMixer mixer = new AudioMixer();

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J9–J13: world and level select, the intro animation, the end credits and music across scenes.
+/// World and level select, the intro animation, the end credits and music across scenes.
 /// </summary>
 public class SceneTests : EngineTest {
 	readonly AudioMixer mixer = new AudioMixer();

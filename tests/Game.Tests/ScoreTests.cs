@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// J21–J27: crystals, outfits, lost crates, chests and the portal, the end of a level and its
+/// Crystals, outfits, lost crates, chests and the portal, the end of a level and its
 /// score, ads and the last-level finale, in the level LevelBuilder builds.
 /// </summary>
 public class ScoreTests : EngineTest {

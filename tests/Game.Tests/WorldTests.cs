@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J29, J37–J41, J43–J45: hints, stones, bridges, falls and checkpoints, crystal teleporters and
+/// Hints, stones, bridges, falls and checkpoints, crystal teleporters and
 /// puzzles, scenery, debug tools and the calls the scene makes, played in the level LevelBuilder builds.
 /// </summary>
 public class WorldTests : EngineTest {
@@ -53,7 +53,7 @@ public class WorldTests : EngineTest {
 		Press(indicator.activator, 0.6f);
 	}
 
-	/// <summary>J29: a hint's trigger, a map tip across map mode, a HintDestroyer and the no-crystals hint with its kill timer.</summary>
+	/// <summary>A hint's trigger, a map tip across map mode, a HintDestroyer and the no-crystals hint with its kill timer.</summary>
 	[Fact]
 	public void HintsShowOnTheirTriggerCloseOnLeavingFollowMapModeAndDieByDestroyerOrTimer() {
 		HintSystem hints = game.blip.GetComponentInChildren<HintSystem>();
@@ -139,7 +139,7 @@ public class WorldTests : EngineTest {
 		return stone;
 	}
 
-	/// <summary>J37: a stone and a spawn stone held and broken.</summary>
+	/// <summary>A stone and a spawn stone held and broken.</summary>
 	[Fact]
 	public void BreakingStonesSendsOutDebrisAndCrystalsAndUnblocksTheSideJump() {
 		DestructableStone stone = Stone(10);
@@ -194,7 +194,7 @@ public class WorldTests : EngineTest {
 		Assert.True(rock == null && stone == null);
 	}
 
-	/// <summary>J37: a hard stone without and with a red crystal (a spent red crystal takes back its 5 points).</summary>
+	/// <summary>A hard stone without and with a red crystal (a spent red crystal takes back its 5 points).</summary>
 	[Fact]
 	public void AHardStoneSpendsARedCrystalAndWithoutOneShowsTheNoCrystalsHint() {
 		DestructableStone stone = Stone(10);
@@ -216,7 +216,7 @@ public class WorldTests : EngineTest {
 		Assert.NotNull(GameObject.Find("Piece(Clone)"));
 	}
 
-	/// <summary>J38: the bridge's FixedUpdate and its collision sensor.</summary>
+	/// <summary>The bridge's FixedUpdate and its collision sensor.</summary>
 	[Fact]
 	public void TheSwingingBridgeSwingsOnlyWhileTheCharacterStandsAndItsSensorSwitchesItsLayer() {
 		Begin();
@@ -251,7 +251,7 @@ public class WorldTests : EngineTest {
 		return Trigger("Checkpoint", x, 2).AddComponent<Teleport>();
 	}
 
-	/// <summary>J39: the Aowplant, a checkpoint's trigger, an AutoTeleporter and a long fall back to a checkpoint of another gravity.</summary>
+	/// <summary>The Aowplant, a checkpoint's trigger, an AutoTeleporter and a long fall back to a checkpoint of another gravity.</summary>
 	[Fact]
 	public void CheckpointsCatchLongFallsAndAutoTeleportersUnderTheirGravityAndTheAowplantPushesBack() {
 		Checkpoint(30);
@@ -289,7 +289,7 @@ public class WorldTests : EngineTest {
 		Assert.Equal(270f, character.transform.eulerAngles.z, 1);
 	}
 
-	/// <summary>J40: map mode shows the travel; the indicator held spends a yellow crystal and teleports.</summary>
+	/// <summary>Map mode shows the travel; the indicator held spends a yellow crystal and teleports.</summary>
 	[Fact]
 	public void TheCrystalTeleporterSpendsACrystalTeleportsAndShowsItsTravelInMapMode() {
 		GameObject pad = Make("CrystalTeleporter", level.scene);
@@ -321,7 +321,7 @@ public class WorldTests : EngineTest {
 		Assert.False(game.character.teleportBeltIsOn);
 	}
 
-	/// <summary>J41: the sequence shown, a right then a wrong crystal, the sequence again and the right ones.</summary>
+	/// <summary>The sequence shown, a right then a wrong crystal, the sequence again and the right ones.</summary>
 	[Fact]
 	public void TheCrystalPathwayOpensItsDoorsForTheRightSequenceAndAWrongCrystalResetsIt() {
 		level.game.cheatMode = true;
@@ -385,7 +385,7 @@ public class WorldTests : EngineTest {
 		return flare;
 	}
 
-	/// <summary>J43: each piece of scenery from its Start and Update, in one level.</summary>
+	/// <summary>Each piece of scenery from its Start and Update, in one level.</summary>
 	[Fact]
 	public void SceneryGlidesFlaresScrollsSpinsHidesShakesAndAttacksOverTheFrames() {
 		CameraGlide glide = Child<CameraGlide>(level.scene, "CameraGlide");
@@ -490,7 +490,7 @@ public class WorldTests : EngineTest {
 		return links;
 	}
 
-	/// <summary>J44: Stats, TouchTest, ChainLinkTest and MapTester's "r".</summary>
+	/// <summary>Stats, TouchTest, ChainLinkTest and MapTester's "r".</summary>
 	[Fact]
 	public void DebugToolsCountFramesMeasureTheGroundMoveTheCubeOpenChestsOnRAndLinkTheChain() {
 		GameObject meter = Make("Stats");
@@ -537,7 +537,7 @@ public class WorldTests : EngineTest {
 		Assert.False(stats == null);
 	}
 
-	/// <summary>J45: the public calls a scene makes (Liza.Init by SendMessage, as the scene reaches it).</summary>
+	/// <summary>The public calls a scene makes (Liza.Init by SendMessage, as the scene reaches it).</summary>
 	[Fact]
 	public void SceneCallsHangAndDropTheRopeEngageTheForcesAndChainWakeTheShipAndCloseTheShutter() {
 		RopeAnchor anchor = Child<RopeAnchor>(level.scene, "RopeAnchor");

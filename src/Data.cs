@@ -72,7 +72,6 @@ public static class Data
 			bf.Binder = new SaveDataBinder();
 			using FileStream file = File.Open(Application.persistentDataPath + "/levelData.dat", FileMode.Open);
 			levelData = (LevelData)bf.Deserialize(file);
-			file.Close();
 		}
 		else
 		{
@@ -110,7 +109,6 @@ public static class Data
 			bf.Binder = new SaveDataBinder();
 			using FileStream file = File.Open(Application.persistentDataPath + "/settings.dat", FileMode.Open);
 			settings = (Settings)bf.Deserialize(file);
-			file.Close();
 		}
 		else
 		{
